@@ -164,6 +164,7 @@ public class LevelController : MonoBehaviour {
 		Time.timeScale = 1;
 		switch (result) {
 		case MNDialogResult.YES: 
+			disposables.Dispose ();
 			Application.LoadLevel ("MainMenu");
 			break;
 		case MNDialogResult.NO: 
@@ -185,6 +186,8 @@ public class LevelController : MonoBehaviour {
 	}
 
 	public void Quit () {
+		Time.timeScale = 1;
+		disposables.Dispose ();
 		Application.LoadLevel ("MainMenu");
 	}
 }
