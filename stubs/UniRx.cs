@@ -20,9 +20,8 @@ namespace UniRx {
 	}
 
 	public static class DisposableExtensions {
-		public static T AddTo<T> (this T disposable, CompositeDisposable container) where T : IDisposable {
+		public static void AddTo (this IDisposable disposable, CompositeDisposable container) {
 			container.Add (disposable);
-			return disposable;
 		}
 	}
 }

@@ -12,7 +12,6 @@ namespace UnityEngine {
 		public static Object Instantiate (Object original) {
 			var prefab = (GameObject)original;
 			var clone = new GameObject (prefab.name);
-			clone.transform.position = prefab.transform.position;
 			foreach (var component in prefab.components) {
 				var copy = (Component)component.MemberwiseClone ();
 				copy.gameObject = clone;
