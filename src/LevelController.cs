@@ -104,7 +104,8 @@ public class LevelController : MonoBehaviour {
 				// Drops the spawned name so the next call spawns the following one.
 				t.RemoveAt (0);
 				_temp = t.ToArray ();
-				MakeEnemy ();
+				if (_temp.Length > 0)
+					MakeEnemy ();
 			}
 		}).AddTo(disposables);
 	}
@@ -120,11 +121,11 @@ public class LevelController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Call after an enemy leaves CurrentListEnemy; only an empty list moves on to the next wave or
-	/// the win.
+	/// Call after an enemy leaves CurrentListEnemy; only an empty list and queue move on to
+	/// the next wave or the win.
 	/// </summary>
 	public void CheckCurrentState () {
-		if (CurrentListEnemy.Count == 0) {
+		if (CurrentListEnemy.Count == 0 && _temp.Length == 0) {
 			if (_currentWave >= _jsonData.Count - 1) {
 				AudioController.Play ("Win");
 				GameOverController.point = Point;

@@ -42,10 +42,11 @@ public class GameTests {
 
 	[Fact]
 	public void LevelWon () {
-		Assert.Contains ("enemies 1", Play (Level + "walk 9;wait 5"));
-		Assert.Contains ("point 000100", Play ("kill"));
-		Assert.Contains ("enemies 2", Play ("wait 9"));
-		Assert.Equal ("GameOver: win True, point 300", Play ("kill;kill;wait 3"));
+		var status = Play ("tap PlayGame;tap PlayGame 5;walk 9;wait 5;kill");
+		Assert.Contains ("point 000100", status);
+		for (int frame = 0; frame < 3000 && status.StartsWith ("Gameplay"); frame++)
+			status = Play (status.Contains ("enemies 0") ? "wait 0.02" : "kill");
+		Assert.Equal ("GameOver: win True, point 700", status);
 		Assert.Contains ("[sound] Win", output.ToString ());
 	}
 
