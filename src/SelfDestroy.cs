@@ -5,11 +5,11 @@ using System;
 public class SelfDestroy : MonoBehaviour {
 
 	public int Time;
-	IDisposable _thread;
+	IDisposable _timer;
 	void Start () {
 		// Zero or less means no timer: the object lives until Des is called.
 		if (Time > 0) {
-			_thread = Observable.Timer (TimeSpan.FromSeconds (Time)).Subscribe (_ => {
+			_timer = Observable.Timer (TimeSpan.FromSeconds (Time)).Subscribe (_ => {
 				Destroy (gameObject);
 			});
 		}
@@ -17,8 +17,8 @@ public class SelfDestroy : MonoBehaviour {
 
 	public void Des () {
 		// Cancels the pending timer so it cannot fire on an already destroyed object.
-		if (_thread != null)
-			_thread.Dispose ();
+		if (_timer != null)
+			_timer.Dispose ();
 		Destroy (gameObject);
 	}
 	void Update () {
