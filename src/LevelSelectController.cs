@@ -19,7 +19,7 @@ public class LevelSelectController : MonoBehaviour
 	{
 		// Levels above 5 only show a message and load nothing.
 		if (level > 5) {
-			MobileNativeMessage message = new MobileNativeMessage ("Legend of Stickman", "Comming soon ...");
+			new MobileNativeMessage ("Legend of Stickman", "Comming soon ...");
 		} else {
 			// Buttons pass one-based numbers; LevelController expects zero-based.
 			LevelController.LevelNum = level - 1;

@@ -27,7 +27,7 @@ public class MainMenuController : MonoBehaviour {
 	}
 
 	public void LeaderBoard () {
-		MobileNativeMessage message = new MobileNativeMessage ("Legend of Stickman", "Comming soon ...");
+		new MobileNativeMessage ("Legend of Stickman", "Comming soon ...");
 	}
 
 	public void MoreGame () {
