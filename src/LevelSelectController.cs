@@ -7,10 +7,10 @@ public class LevelSelectController : MonoBehaviour
 	void Start ()
 	{
 
-		int _current = ObscuredPrefs.GetInt ("currentLevel");
+		int currentLevel = ObscuredPrefs.GetInt ("currentLevel");
 		// Unlocks buttons 0 through the saved index; a missing key gives 0, so only the first
 		// level is shown.
-		for (int i = 0; i < _current+1; i++) {
+		for (int i = 0; i < currentLevel+1; i++) {
 			LevelButton [i].SetActive (true);
 		}
 	}
