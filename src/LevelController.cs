@@ -29,7 +29,7 @@ public class LevelController : MonoBehaviour {
 
 	CompositeDisposable disposables = new CompositeDisposable ();
 
-	string[] _temp;
+	string[] _spawnQueue;
 	int _currentWave = -1, _point;
 	JSONArray _jsonData;
 	/// <summary>
@@ -81,7 +81,7 @@ public class LevelController : MonoBehaviour {
 				// Index starts at -1, so the first crossing loads wave 0.
 				_currentWave++;
 				string s = _jsonData [_currentWave].Value;
-				_temp = s.Split ();
+				_spawnQueue = s.Split ();
 
 				MakeEnemy ();
 				GoGo.SetActive (false);
@@ -93,18 +93,18 @@ public class LevelController : MonoBehaviour {
 	}
 	public void MakeEnemy () {
 		// Spawns the head of the queue after a random 0–4 whole-second delay, then calls itself,
-		// so enemies come one at a time until _temp is empty.
+		// so enemies come one at a time until _spawnQueue is empty.
 		Observable.Timer(TimeSpan.FromSeconds(UnityEngine.Random.Range(0, 5))).Subscribe (_ => {
-			if (_temp.Length > 0) {
-				var g = (GameObject)GameObject.Instantiate (_objData [_temp [0]]);
+			if (_spawnQueue.Length > 0) {
+				var g = (GameObject)GameObject.Instantiate (_objData [_spawnQueue [0]]);
 				g.transform.parent = transform;
 				g.transform.position = SpawnPoints [1].transform.position;
 				CurrentListEnemy.Add (g);
-				List<string> t = new List<string> (_temp);
+				List<string> t = new List<string> (_spawnQueue);
 				// Drops the spawned name so the next call spawns the following one.
 				t.RemoveAt (0);
-				_temp = t.ToArray ();
-				if (_temp.Length > 0)
+				_spawnQueue = t.ToArray ();
+				if (_spawnQueue.Length > 0)
 					MakeEnemy ();
 			}
 		}).AddTo(disposables);
@@ -125,7 +125,7 @@ public class LevelController : MonoBehaviour {
 	/// the next wave or the win.
 	/// </summary>
 	public void CheckCurrentState () {
-		if (CurrentListEnemy.Count == 0 && _temp.Length == 0) {
+		if (CurrentListEnemy.Count == 0 && _spawnQueue.Length == 0) {
 			if (_currentWave >= _jsonData.Count - 1) {
 				AudioController.Play ("Win");
 				GameOverController.point = Point;
