@@ -59,10 +59,9 @@ public class LevelController : MonoBehaviour {
 		bg.material = mats [LevelNum];
 
 		for (int i = 0; i < _jsonData.Count; i++) {
-			string s = _jsonData [i].Value;
 			// Split with no arguments splits on whitespace, so each wave entry is a
 			// space-separated list of enemy names, and names may repeat.
-			string[] split = s.Split ();
+			string[] split = _jsonData [i].Value.Split ();
 			foreach (var item in split) {
 				if (!_objData.ContainsKey (item)) {
 					_objData.Add (item, Resources.Load ("Enemy/" + item) as GameObject);
@@ -80,8 +79,7 @@ public class LevelController : MonoBehaviour {
 				if (p.x > NextState.transform.position.x + 3 && GoGo.activeSelf) {
 				// Index starts at -1, so the first crossing loads wave 0.
 				_currentWave++;
-				string s = _jsonData [_currentWave].Value;
-				_spawnQueue = s.Split ();
+				_spawnQueue = _jsonData [_currentWave].Value.Split ();
 
 				MakeEnemy ();
 				GoGo.SetActive (false);
